@@ -1,0 +1,5 @@
+public enum BGM_TAG
+{
+    NONE = -1,
+    BGM,            // Main BGM.
+}

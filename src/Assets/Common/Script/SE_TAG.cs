@@ -1,0 +1,8 @@
+public enum SE_TAG
+{
+    NONE = -1,
+    Button,         // Button click.
+    Jump,           // Jump.
+    GameOver,       // Game over.
+    GameClear,      // Game clear.
+}
