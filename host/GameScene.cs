@@ -311,12 +311,13 @@ public static class GameScene
         GameRoot.SetActiveRecursively(false);
     }
 
-    // Taps the active button of that name: the finger comes down and leaves.
+    // Taps the active button of that name: the finger comes down, stays a frame and leaves.
     public static bool Tap(string name)
     {
         tk2dButton b = ActiveComponents<tk2dButton>().FirstOrDefault(c => c.name == name);
         if (b == null) return false;
         b.TouchDown();
+        Engine.Frame();
         b.TouchUp();
         return true;
     }

@@ -111,6 +111,7 @@ public class IconAnimation : MonoBehaviour {
 					else{
 						pos.y += Mathf.Cos( WidthRate ) * MoveWidth;
 					}
+					Trs.localPosition = pos;
 				}
 			}
 		}

@@ -168,6 +168,7 @@ public class tk2dCC : MonoBehaviour
     private void FixedUpdate()
     {
         Move();
+        BackHitCheck();
         GameOverChecker();      // GameOver Check.
     }
 
