@@ -96,7 +96,7 @@ public class tk2dButton : MonoBehaviour
     public event ButtonHandlerDelegate ButtonAutoFireEvent;
     bool held;
 
-    // The touch screen: a finger comes down on the button, and leaves it.
+    // The touch screen: a finger comes down on the button, and leaves it (pressed, then up: the button is up after).
     public void TouchDown()
     {
         if (held || !gameObject.active) return;
@@ -107,8 +107,8 @@ public class tk2dButton : MonoBehaviour
     {
         if (!held) return;
         held = false;
-        if (ButtonUpEvent != null) ButtonUpEvent(this);
         if (ButtonPressedEvent != null) ButtonPressedEvent(this);
+        if (ButtonUpEvent != null) ButtonUpEvent(this);
     }
 
     void Update()
