@@ -24,6 +24,7 @@ namespace UnityEngine
             foreach (GameObject g in Objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             Objects.Clear(); Components.Clear(); Coroutines.Clear(); PendingDestroy.Clear();
             Resources.Clear();
+            Physics.Clear();
             PlayerPrefs.Reload();
             Time.time = 0f; FrameCount = 0;
         }
@@ -66,7 +67,7 @@ namespace UnityEngine
             }
             Input.EndFrame();
             ProcessDestroys();
-            Time.time += Time.deltaTime;
+            Time.time = (float)(FrameCount * (double)Time.deltaTime);
         }
 
         internal static bool Live(Component c)
