@@ -231,7 +231,6 @@ namespace UnityEngine
                 localScl = value == null ? scale : Divide(scale, value.lossyScale);
             }
         }
-        public int childCount { get { return children.Count; } }
         public void Translate(Vector3 translation) { position += translation; }
 
         static Vector3 Divide(Vector3 a, Vector3 b)

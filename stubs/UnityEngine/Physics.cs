@@ -68,13 +68,11 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public struct LayerMask
@@ -111,10 +109,7 @@ namespace UnityEngine
                 col.GetWorldBox(out Vector3 min, out Vector3 max);
                 if (SegmentHitsBox(start, end, min, max, out float t) && t < best) { best = t; hitInfo = new RaycastHit { transform = col.transform }; }
             }
-            if (best == float.MaxValue) return false;
-            Vector3 d = end - start;
-            hitInfo.distance = best * (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
-            return true;
+            return best != float.MaxValue;
         }
 
         // Slab test: the first t in [0, 1] at which start + t (end - start) is inside the box.

@@ -10,10 +10,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
     public int GetSpriteIdByName(string name) { return Array.IndexOf(spriteNames, name); }
 }
 
-public class tk2dSpriteCollection : MonoBehaviour
-{
-    public tk2dSpriteCollectionData spriteCollection;
-}
+public class tk2dSpriteCollection : MonoBehaviour { }
 
 // A sprite: a colour and a sprite id in its collection; its Renderer stands beside it.
 public class tk2dSprite : MonoBehaviour
