@@ -211,7 +211,7 @@ namespace UnityEngine
                 List<FieldInfo> list = new List<FieldInfo>();
                 for (Type t = type; t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
                     list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))));
+                        .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))));
                 fields = fieldCache[type] = list.ToArray();
             }
             foreach (FieldInfo f in fields) f.SetValue(dst, CopyValue(map, f.GetValue(src)));
