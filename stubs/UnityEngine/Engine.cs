@@ -186,8 +186,6 @@ namespace UnityEngine
             dst.activeSelf = src.activeSelf;
             map[src] = dst;
             map[src.transform] = dst.transform;
-            dst.transform.localPosition = src.transform.localPosition;
-            dst.transform.localScale = src.transform.localScale;
             if (parent != null) dst.transform.parent = parent;
             dst.transform.localPosition = src.transform.localPosition;
             dst.transform.localScale = src.transform.localScale;
