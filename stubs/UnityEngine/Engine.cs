@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in Objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             Objects.Clear(); Components.Clear(); Coroutines.Clear(); PendingDestroy.Clear();
-            Resources.Clear();
+            Resources.UnloadUnusedAssets();
             Physics.Clear();
             PlayerPrefs.Reload();
             Time.time = 0f; FrameCount = 0;

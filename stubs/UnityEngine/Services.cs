@@ -150,7 +150,6 @@ namespace UnityEngine
         }
 
         public static void UnloadUnusedAssets() { loaded.Clear(); }
-        internal static void Clear() { loaded.Clear(); }
     }
 
     public class AudioListener : Behaviour { }
