@@ -83,7 +83,7 @@ public static class GameScene
             Sprite(g);
             Animator(g, ("Run", 0.5f, true));
             Body(g);
-            Box(g, 0f, 0f, 28f, 32f);
+            Box(g, 0f, 1f, 24f, 30f); // inside the ground line and the forward line, which reach 2 px past it
             tk2dCC cc = g.AddComponent<tk2dCC>();
             Set(cc, "v2LeftTop", new Vector2(0f, 0f));
             Set(cc, "v2RightBottom", new Vector2(14f, 16f));
@@ -121,7 +121,7 @@ public static class GameScene
         {
             GameObject g = Obj("MailBox", null);
             Sprite(g);
-            Box(Obj("MailBox", g.transform, 0f, 0f, LayerMask.NameToLayer("StageLayer")), 0f, 24f, 16f, 16f);
+            Box(Obj("MailBox", g.transform, 0f, 0f, LayerMask.NameToLayer("StageLayer")), 0f, 24f, 16f, 16f).isTrigger = true;
             return g;
         });
         Resources.RegisterPrefab("Prefab/Characters/Item_1", () =>
@@ -164,7 +164,7 @@ public static class GameScene
             HeroManager hero = g.AddComponent<HeroManager>();
             GameObject beam = Obj("Beam", g.transform);
             Sprite(beam);
-            Box(beam, -300f, 0f, 600f, 20f);
+            Box(beam, -300f, 40f, 600f, 20f); // over the player's head, where it meets the kaiju
             beam.AddComponent<BeamManager>().HM = hero;
             hero.BeamTrs = beam.transform;
             return g;

@@ -11,6 +11,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
         public PhysicMaterial material;
         // The world box: the collider's box scaled by the lossy scale, at its world position.
         internal abstract void GetLocalBox(out Vector3 center, out Vector3 size);
@@ -154,11 +155,28 @@ namespace UnityEngine
                 r.transform.position += move;
             }
 
-            List<Collider> all = ActiveColliders(~0);
+            List<Collider> all = ActiveColliders(~0).FindAll(c => !c.isTrigger); // a trigger is found by Linecast only
             int n = all.Count;
             Vector3[] mins = new Vector3[n], maxs = new Vector3[n];
             Rigidbody[] bodies = new Rigidbody[n];
             for (int i = 0; i < n; i++) { all[i].GetWorldBox(out mins[i], out maxs[i]); bodies[i] = BodyOf(all[i]); }
+            // As Unity's solver does, a simulated body is pushed out of the colliders without a rigidbody that it
+            // overlaps, the deepest overlap first, each along the free axis of least overlap.
+            for (int i = 0; i < n; i++)
+            {
+                Rigidbody body = bodies[i];
+                if (body == null || !body.Simulated) continue;
+                for (int tries = 0; tries < n; tries++)
+                {
+                    Vector3 push = Vector3.zero;
+                    float deepest = 0f;
+                    for (int j = 0; j < n; j++)
+                        if (bodies[j] == null && PushOut(mins[i], maxs[i], mins[j], maxs[j], body.constraints, out Vector3 p, out float depth) && depth > deepest) { deepest = depth; push = p; }
+                    if (deepest == 0f) break;
+                    body.transform.position += push;
+                    for (int k = 0; k < n; k++) if (ReferenceEquals(bodies[k], body)) all[k].GetWorldBox(out mins[k], out maxs[k]);
+                }
+            }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < n; i++)
             {
@@ -177,6 +195,25 @@ namespace UnityEngine
                 if (!now.Contains((a, b)) && Alive(a) && Alive(b)) Notify(a, b, "OnCollisionExit");
             contacts.Clear();
             contacts.UnionWith(now);
+        }
+
+        // The least move along an axis the constraints leave free that takes box a out of box b, and its length.
+        static bool PushOut(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax, RigidbodyConstraints frozen, out Vector3 push, out float depth)
+        {
+            float[] aLo = { aMin.x, aMin.y, aMin.z }, aHi = { aMax.x, aMax.y, aMax.z }, bLo = { bMin.x, bMin.y, bMin.z }, bHi = { bMax.x, bMax.y, bMax.z }, move = new float[3];
+            int axis = -1;
+            depth = float.MaxValue;
+            for (int k = 0; k < 3; k++)
+            {
+                float up = bHi[k] - aLo[k], down = aHi[k] - bLo[k];
+                if (up <= 0f || down <= 0f) { axis = -1; break; }
+                if (((int)frozen & (2 << k)) != 0 || Math.Min(up, down) >= depth) continue;
+                depth = Math.Min(up, down);
+                axis = k;
+                move[k] = up < down ? up : -down;
+            }
+            push = axis < 0 ? Vector3.zero : new Vector3(axis == 0 ? move[0] : 0f, axis == 1 ? move[1] : 0f, axis == 2 ? move[2] : 0f);
+            return axis >= 0;
         }
 
         static bool Alive(Collider c) { return !c.destroyed && c.enabled && c.gameObject.activeSelf; }
