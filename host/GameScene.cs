@@ -111,7 +111,8 @@ public static class GameScene
             g.AddComponent<EnemyManager>().EnemyType = type;
             return g;
         };
-        Resources.RegisterPrefab("Prefab/Characters/Zombi", () => enemy("Zombi", EnemyManager.EnemyType_Tag.Zombi, 32f, 16f, 64f));
+        // A zombie stands at the ground row's centre: its box starts at the ground's top.
+        Resources.RegisterPrefab("Prefab/Characters/Zombi", () => enemy("Zombi", EnemyManager.EnemyType_Tag.Zombi, 48f, 16f, 64f));
         Resources.RegisterPrefab("Prefab/Characters/Bird", () => enemy("Bird", EnemyManager.EnemyType_Tag.Bird, -16f, 24f, 48f));
         Resources.RegisterPrefab("Prefab/Characters/Moth", () => enemy("Moth", EnemyManager.EnemyType_Tag.Moth, -16f, 24f, 48f));
 

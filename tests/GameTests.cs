@@ -169,7 +169,12 @@ public class GameTests : Play
         Engine.Frames(15);
         Assert.True(Player.transform.localPosition.y > ground + 100f);
         Until(() => Player.isGround);
-        Assert.InRange(Player.transform.localPosition.y, ground - 10f, ground + 10f);
+        Engine.Frames(2);
+        Assert.InRange(Player.transform.localPosition.y, ground - 0.01f, ground + 2f); // on the tiles' top, not sunk in
+        float x = MapX;
+        Player.OnJump();
+        Engine.Frames(5);
+        Assert.True(Player.transform.localPosition.y > ground + 20f && MapX < x); // the next jump works, the map runs on
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics as the scripts use it: box and capsule colliders (a capsule counts as its bounding box),
-// Physics.Linecast as a true segment-against-box test, rigidbodies with gravity, sleep and constraints, and the
-// OnCollisionEnter / Stay / Exit messages for overlapping boxes; layers by name (the project's user layers from 8 up).
+// Physics.Linecast as a true segment-against-box test, rigidbodies with gravity, sleep and constraints, pushed out of
+// the colliders without a rigidbody that they overlap, and the OnCollisionEnter / Stay / Exit messages for overlapping
+// boxes (not for triggers, which Linecast alone finds); layers by name (the project's user layers from 8 up).
 using System;
 using System.Collections.Generic;
 
@@ -200,20 +201,23 @@ namespace UnityEngine
         // The least move along an axis the constraints leave free that takes box a out of box b, and its length.
         static bool PushOut(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax, RigidbodyConstraints frozen, out Vector3 push, out float depth)
         {
-            float[] aLo = { aMin.x, aMin.y, aMin.z }, aHi = { aMax.x, aMax.y, aMax.z }, bLo = { bMin.x, bMin.y, bMin.z }, bHi = { bMax.x, bMax.y, bMax.z }, move = new float[3];
-            int axis = -1;
+            float[] aLo = { aMin.x, aMin.y, aMin.z }, aHi = { aMax.x, aMax.y, aMax.z }, bLo = { bMin.x, bMin.y, bMin.z }, bHi = { bMax.x, bMax.y, bMax.z };
+            push = Vector3.zero;
             depth = float.MaxValue;
+            int axis = -1;
+            float move = 0f;
             for (int k = 0; k < 3; k++)
             {
                 float up = bHi[k] - aLo[k], down = aHi[k] - bLo[k];
-                if (up <= 0f || down <= 0f) { axis = -1; break; }
+                if (up <= 0f || down <= 0f) return false;
                 if (((int)frozen & (2 << k)) != 0 || Math.Min(up, down) >= depth) continue;
                 depth = Math.Min(up, down);
                 axis = k;
-                move[k] = up < down ? up : -down;
+                move = up < down ? up : -down;
             }
-            push = axis < 0 ? Vector3.zero : new Vector3(axis == 0 ? move[0] : 0f, axis == 1 ? move[1] : 0f, axis == 2 ? move[2] : 0f);
-            return axis >= 0;
+            if (axis < 0) return false;
+            push = new Vector3(axis == 0 ? move : 0f, axis == 1 ? move : 0f, axis == 2 ? move : 0f);
+            return true;
         }
 
         static bool Alive(Collider c) { return !c.destroyed && c.enabled && c.gameObject.activeSelf; }
