@@ -143,7 +143,7 @@ public static class GameScene
             capsule.center = new Vector3(0f, 40f, 0f);
             capsule.radius = 80f;
             capsule.height = 240f;
-            Body(g);
+            Body(g).constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ; // its script moves it
             GameObject hit = Obj("BeamHit", g.transform, 80f, 0f);
             Sprite(hit);
             g.AddComponent<KaijuManager>().BeamHitObj = hit;

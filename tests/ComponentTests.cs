@@ -178,6 +178,7 @@ public class ComponentTests : Play
         int low = alpha.IndexOf(0.2f);
         Assert.All(alpha.Take(10), a => Assert.Equal(0.8f, a)); // 0.2 s at either bound
         Assert.All(alpha.Skip(low).Take(10), a => Assert.Equal(0.2f, a));
+        Assert.All(Enumerable.Range(10, low - 10), i => Assert.True(alpha[i + 1] < alpha[i])); // one turn at the bound, no back and forth
         Assert.InRange(alpha.LastIndexOf(0.8f), low + 10, 119);
         c.enabled = false;
         Assert.Equal(start, s.color);

@@ -1,4 +1,5 @@
 // The game from the start (JOBS.md 1 to 12), through the host's scene as a player would drive it.
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -325,15 +326,26 @@ public class GameTests : Play
         Assert.True(d.Row == 15 && d.Column == 82 && d.MaxMeter == 80 * 32 - 480);
         Assert.All(Enumerable.Range(0, d.Column), c => Assert.True(d.TipData[c] == 9999 && d.TipData[c + 14 * d.Column] == 9999));
         Assert.All(Enumerable.Range(0, d.Row), r => Assert.Equal(9999, d.TipData[r * d.Column]));
-        Assert.Equal(1, d.TipData[12 * d.Column + 2 + 20 + 6]);
-        Assert.Equal(9989, d.TipData[12 * d.Column + 2 + 20 + 14]);
-        Assert.Equal(9998, d.TipData[12 * d.Column + 2 + 79]);
-        Assert.Equal(0, d.TipData[13 * d.Column + 2]);
-        Assert.Equal(-1, d.TipData[1 * d.Column + 2]);
+        Assert.Equal(1, d.TipData[12 * d.Column + 1 + 20 + 6]);
+        Assert.Equal(9989, d.TipData[12 * d.Column + 1 + 20 + 14]);
+        Assert.Equal(9998, d.TipData[12 * d.Column + 1 + 79]);
+        Assert.Equal(0, d.TipData[13 * d.Column + 1]);
+        Assert.Equal(-1, d.TipData[1 * d.Column + 1]);
 
         StartStage(2);
         var types = Object.FindObjectsOfType(typeof(EnemyManager)).Cast<EnemyManager>().OrderBy(e => e.transform.localPosition.x).Select(e => e.EnemyType + "/" + e.MoveType);
         Assert.Equal(new[] { "Zombi/A", "Zombi/C", "Bird/B", "Moth/A", "Moth/B" }, types);
+
+        // A hero marker in a cell makes no enemy.
+        string root = Resources.Root;
+        Resources.Root = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(Resources.Root, "Hero.csv"), "HR");
+        int hero = Map.LoadingMapTipData("Hero")[0][0];
+        Resources.Root = root;
+        Map.MapData.TipData[1 * Map.MapData.Column + 5] = hero;
+        Map.SetMapTip(Game.StageTip_FilePath, Game.SentinelTip_FilePath, string.Empty);
+        Engine.Frame();
+        Assert.Equal(5, Object.FindObjectsOfType(typeof(EnemyManager)).Length);
     }
 
     [Fact]
@@ -419,7 +431,7 @@ public class GameTests : Play
         es.LoopOn();
         es.SEPlay();
         Engine.Frames(30);
-        Assert.True(once == null && loop.GetComponent<AudioSource>().isPlaying);
+        Assert.True(once != null && es.audio.isPlaying && loop.GetComponent<AudioSource>().isPlaying); // LoopOn: it plays on
         loop.GetComponent<EffectSound2>().SEStop();
         Assert.False(loop.GetComponent<AudioSource>().isPlaying);
         loop.GetComponent<EffectSound2>().SEDeath();

@@ -199,6 +199,7 @@ namespace UnityEngine
             if (Engine.Step(co)) Engine.Coroutines.Add(co);
             return co;
         }
+        public void StopAllCoroutines() { Engine.Coroutines.RemoveAll(co => co.owner == this); }
         public static void print(object message) { Debug.Log(message); }
     }
 

@@ -96,6 +96,7 @@ public class EnemyManager : MonoBehaviour {
 	}
 	
 	void FixedUpdate() {
+		if(trs == null)return;
 		StartCheck ();
 		ForwardHitCheck();
 		Move ();

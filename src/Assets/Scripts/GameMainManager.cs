@@ -819,7 +819,7 @@ public class GameMainManager : MonoBehaviour
 					PlayerPrefs.SetInt(StageDataHashName[i], 0);
 				}
 				// 初期のフラグを立てておく
-				StageClearFlagList.Add(false);
+				StageClearFlagList.Add(DebugCompOpen);
 				// PlayerPrefsにあらかじめハッシュ名がセットされていたら
 			}//設定されているので徹底したい数分のステージ数の取得を行う
 			else{

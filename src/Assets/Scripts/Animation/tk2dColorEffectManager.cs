@@ -126,6 +126,7 @@ public class tk2DColorEffectManager : MonoBehaviour {
 			if( ColorRate < MinColorRange || ColorRate > MaxColorRange )
 			{
 				f_RateWait = true;
+				StartCoroutine(CountWait());
 
 				if( ColorRate < MinColorRange ){
 					ColorRate = MinColorRange;
@@ -135,10 +136,6 @@ public class tk2DColorEffectManager : MonoBehaviour {
 					ColorRate = MaxColorRange;
 				}
 			}
-		}
-		else
-		{
-			StartCoroutine(CountWait());
 		}
 	}
 

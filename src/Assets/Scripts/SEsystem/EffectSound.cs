@@ -36,11 +36,13 @@ public class EffectSound : MonoBehaviour {
 		audio.Play();
 		
 		yield return new WaitForSeconds(SE.length);
+		if(audio.loop) yield break;	// A loop plays on until SEStop or SEDeath.
 		
 		Destroy(gameObject);	// Destroy the game object.
 	}
 	
 	public void AjustVolume(float vol){
+		Volume = vol;
 		audio.volume = vol;
 	}
 	

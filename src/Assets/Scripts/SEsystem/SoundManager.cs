@@ -351,7 +351,8 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void StopBGM( ){
-		if( BGMsource.isPlaying ){
+		StopAllCoroutines();
+		if( BGMsource.isPlaying || BGMsource.clip != null ){
 			BGMsource.Stop();
 			BGMsource.clip = null;
 		}

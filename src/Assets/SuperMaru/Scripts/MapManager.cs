@@ -39,7 +39,7 @@ public class MapManager : MonoBehaviour {
 	private string MothObjPath = "Prefab/Characters/Moth";
 	int Moth_ID_B = 9987;
 
-	int HERO_ID = 9988;
+	int HERO_ID = 9985;
 
 	//スピード管理
 	float MaxSpeed = 4.0f;
@@ -316,7 +316,7 @@ public class MapManager : MonoBehaviour {
 					TipID = MargerList_I[row][column];
 
 					//MapDataに対してマージ
-					MapData.TipData[(m + 1) + (1 * MapData.Column) + (row * MapData.Column) + (m * (MergerColumn - 1)) + (column + 1)] = TipID;
+					MapData.TipData[(m + 1) + (1 * MapData.Column) + (row * MapData.Column) + (m * (MergerColumn - 1)) + column] = TipID;
 					
 				}
 			}

@@ -158,9 +158,9 @@ public class MapTipManager : MonoBehaviour
         {
             Destroy(Sprite.gameObject);
             Sprite = null;
-
-            Destroy(this.gameObject);
         }
+
+        Destroy(this.gameObject);
     }
 
     private void Update()

@@ -708,8 +708,8 @@ public class tk2dCC : MonoBehaviour
         Vector3 LineCastStart = new Vector3(LeftTop.x, RightBottom.y + SizeHalf.y, -200f);
         Vector3 LineCastEnd = new Vector3(LeftTop.x, RightBottom.y + SizeHalf.y, 200f);
 
-        Vector3 LineCastStart2 = new Vector3(LeftTop.x, RightBottom.y + SizeHalf.y, -200f);
-        Vector3 LineCastEnd2 = new Vector3(LeftTop.x, RightBottom.y + SizeHalf.y, 200f);
+        Vector3 LineCastStart2 = new Vector3(LeftTop.x, RightBottom.y + SizeHalf.y * 0.8f, -200f);
+        Vector3 LineCastEnd2 = new Vector3(LeftTop.x, RightBottom.y + SizeHalf.y * 0.8f, 200f);
 
         Debug.DrawLine(LineCastStart,  LineCastEnd, Color.green);
         Debug.DrawLine(LineCastStart2, LineCastEnd2, Color.green);

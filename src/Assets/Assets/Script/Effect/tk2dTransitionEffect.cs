@@ -80,7 +80,7 @@ public class tk2dTransitionEffect : MonoBehaviour
 			for (int x = 0; x < 16 + RandBoxNum; x++)
 			{
 				GameObject obj = Instantiate(BlockObj, Vector3.zero, Quaternion.identity) as GameObject;
-				obj.name = "TransitionBlock_" + ((y * 16) + x);
+				obj.name = "TransitionBlock_" + ((y * (16 + RandBoxNum)) + x);
 				obj.transform.parent = TrsParent;
 				obj.transform.localPosition = new Vector3((RandBoxNum * -32.0f) + 32.0f * x, (RandBoxNum * 32.0f) + -32.0f * y, 0.0f);
 				TrsList[y * (16 + RandBoxNum) + x] = obj.transform;
@@ -185,9 +185,11 @@ public class tk2dTransitionEffect : MonoBehaviour
 		switch (type)
 		{
 		case TRANSITION_TYPE.Grid_TOP_BUTTOM_IN:
+			y = 0;
 			f_Rand = false;
 			break;
 		case TRANSITION_TYPE.Grid_TOP_BUTTOM_OUT:
+			y = 0;
 			f_Rand = false;
 			break;
 		case TRANSITION_TYPE.Grid_BUTTOM_TOP_IN:
@@ -213,9 +215,11 @@ public class tk2dTransitionEffect : MonoBehaviour
 			f_Rand = false;
 			break;
 		case TRANSITION_TYPE.RAND_TOP_BUTTOM_IN:
+			y = 0;
 			f_Rand = true;
 			break;
 		case TRANSITION_TYPE.RAND_TOP_BUTTOM_OUT:
+			y = 0;
 			f_Rand = true;
 			break;
 		case TRANSITION_TYPE.RAND_BUTTOM_TOP_IN:
@@ -756,9 +760,9 @@ public class tk2dTransitionEffect : MonoBehaviour
 			if (f_Reset)
 			{
 				SetTransitionType(TestType);
-				Show();
 				SetCountRate(TestCountRate);
 				SetCountTimer(TestCountTimer);
+				Show();
 				f_Reset = false;
 			}
 		}

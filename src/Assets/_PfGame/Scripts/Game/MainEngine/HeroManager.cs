@@ -146,7 +146,7 @@ public class HeroManager : MonoBehaviour {
 	//--------------------------------------------------------------------------------
 	void OnCollisionEnter(Collision col){
 		// Kaiju
-		if( col.gameObject.GetComponent("KaijuManager") != null ){
+		if( col.gameObject.GetComponent("KaijuManager") != null && BeamTrs != null ){
 			KaijuManager KM = (KaijuManager)col.gameObject.GetComponent("KaijuManager");
 			KM.BeamHitEffect(BeamTrs);
 			KM = null;
