@@ -341,6 +341,7 @@ public class GameTests : Play
         Resources.Root = Directory.CreateTempSubdirectory().FullName;
         File.WriteAllText(Path.Combine(Resources.Root, "Hero.csv"), "HR");
         int hero = Map.LoadingMapTipData("Hero")[0][0];
+        Directory.Delete(Resources.Root, true);
         Resources.Root = root;
         Map.MapData.TipData[1 * Map.MapData.Column + 5] = hero;
         Map.SetMapTip(Game.StageTip_FilePath, Game.SentinelTip_FilePath, string.Empty);
