@@ -25,11 +25,11 @@ public class GameEngine : MonoBehaviour {
 	public void Run()
 	{
 		switch(SystemEngine.Instance.GameSceneNum){
-		case 0:	//タイトル起動
+		case StageMenuScene.MENU:	//タイトル起動
 			TitleManager.Instance.Init();
 			break;
 			
-		case 1:	//ゲーム起動
+		case StageMenuScene.GAME:	//ゲーム起動
 			GameMainManager.Instance.Init();
 			break;
 		case 2:

@@ -183,7 +183,7 @@ public class TitleManager :  MonoBehaviour
         GameMainManager.Instance.f_Init = false;
         GameMainManager.Instance.Init();
 
-        SystemEngine.Instance.NextGameSceneNum = 1;
+        SystemEngine.Instance.NextGameSceneNum = StageMenuScene.GAME;
         SystemEngine.Instance.SceneChange(false);
 
         GameMainManager.Instance.OnSelectStage(StageNum);
@@ -220,7 +220,7 @@ public class TitleManager :  MonoBehaviour
                 GameMainManager.Instance.f_Init = false;
                 GameMainManager.Instance.Init();
 
-                SystemEngine.Instance.NextGameSceneNum = 1;
+                SystemEngine.Instance.NextGameSceneNum = StageMenuScene.GAME;
                 SystemEngine.Instance.SceneChange(false);
 
                 GameMainManager.Instance.OnSelectStage(0);
