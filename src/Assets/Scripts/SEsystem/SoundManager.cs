@@ -146,16 +146,16 @@ public class SoundManager : MonoBehaviour {
 		switch( SEName )
 		{
 		case "Button":
-			Num = 0;
+			Num = (int)SE_TAG.Button;
 			break;
 		case "Jump":
-			Num = 1;
+			Num = (int)SE_TAG.Jump;
 			break;
 		case "GameOver":
-			Num = 2;
+			Num = (int)SE_TAG.GameOver;
 			break;
 		case "GameClear":
-			Num = 3;
+			Num = (int)SE_TAG.GameClear;
 			break;
 			
 		}
