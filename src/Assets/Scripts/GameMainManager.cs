@@ -224,7 +224,7 @@ public class GameMainManager : MonoBehaviour
 		else{
 			f_GameStop = false;
 		}
-		// 遷移开始
+		// 遷移開始
 		if(SystemEngine.Instance.ProgressStateNumber == 1){
 			if(PhaseShiftCall){
 				//オブジェクトのリセット
@@ -309,7 +309,7 @@ public class GameMainManager : MonoBehaviour
 				trsMeterGauge.localScale = pos;
 			}
 			// メーター速度の決定
-			MaxMeter = (float)MM.MapData.MaxMeter;
+			MaxMeter = MM.MapData.MaxMeter;
 			
 			//--------------------------------------------------------------------------------
 			InitCountDownColor();

@@ -729,7 +729,7 @@ public class MapManager : MonoBehaviour {
 				{
 					GameObject TipObj = new GameObject();
 					ControllListData.Add(TipObj);
-					TipObj.name = "Tip_" + ((column + (row * MapData.Column))).ToString();
+					TipObj.name = "Tip_" + (column + (row * MapData.Column)).ToString();
 					TipObj.layer = LayerMask.NameToLayer("StageLayer");
 					TipObj.transform.parent = GameMainManager.Instance.GetLayerTrans(GameMainManager.GameLayerTag.Stage);
 					TipObj.transform.localPosition = Vector3.zero;
