@@ -1,4 +1,4 @@
-// The components (JOBS.md 13 to 16) as the engine drives them: buttons, effects, map tips, platform calls.
+// The components as the engine drives them: buttons, effects, map tips, platform calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,7 +55,7 @@ public class ComponentTests : Play
     }
 
     [Fact]
-    public void Job13_ButtonSendsItsFunctionWithTheIntToCallObject()
+    public void ButtonSendsItsFunctionWithTheIntToCallObject()
     {
         tk2dButton b = Button(out tk2dBtnManager m);
         m.ButtonObj = b; m.Check_Pressed = true; m.CallObject = Target("T"); m.strFunctionName = "P"; m.ScriptSwitchNum = "2";
@@ -116,7 +116,7 @@ public class ComponentTests : Play
     }
 
     [Fact]
-    public void Job14_Fade_SpeedsClampedTo0To1_FlagsWhileFading_HeldWhileTheSystemStops()
+    public void Fade_SpeedsClampedTo0To1_FlagsWhileFading_HeldWhileTheSystemStops()
     {
         Boot();
         tk2dEffectManager fade = System.FadeEffect;
@@ -243,7 +243,7 @@ public class ComponentTests : Play
     }
 
     [Fact]
-    public void Job15_MapTipFromThePrefabByIdWithItsColliderAndPlace()
+    public void MapTipFromThePrefabByIdWithItsColliderAndPlace()
     {
         MapTipManager tip = Tip("Tip_Root_1");
         tip.CreateSprite("Prefab/Stage/TestStageTip", 1);
@@ -301,7 +301,7 @@ public class ComponentTests : Play
     }
 
     [Fact]
-    public void Job16_ShareUrlsOpenedOnlyWhenReachable()
+    public void ShareUrlsOpenedOnlyWhenReachable()
     {
         try
         {

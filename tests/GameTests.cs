@@ -1,4 +1,4 @@
-// The game from the start (JOBS.md 1 to 12), through the host's scene as a player would drive it.
+// The game from the start, through the host's scene as a player would drive it.
 using System.IO;
 using System.Linq;
 using System.Reflection;
